@@ -4,14 +4,7 @@ using System.Xml.Serialization;
 using Microsoft.Win32;
 using System.Xml.Xsl;
 using System.Reflection;
-using RenbeTor.IWS.WDF;
 using System.Runtime.InteropServices;
-using CcAbp = RenbeTor.CardioControl.CcAbp;
-using CcSpR = RenbeTor.CardioControl.SpiroRevisited;
-using CcBase = RenbeTor.CardioControl.CcBase;
-using CcEcg = RenbeTor.CardioControl.CcEcg;
-using CcXEcg = RenbeTor.CardioControl.CcXEcg;
-using RenbeTor.IWS.CPWS.FilterData;
 
 namespace RenbeTor.IWS.CPWS.Serialization
 {
@@ -24,7 +17,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
 	public class ABPMeasurement
 	{
 		private System.DateTime m_MeasDateTime;
-		private RenbeTor.CardioControl.CcBase.BPClass m_BP = new RenbeTor.CardioControl.CcBase.BPClass(0,0);
+		private BPClass m_BP = new BPClass(0,0);
 		private int m_MAP = 0;
 		private int m_HR = 0;
 		private int m_PP = 0;
@@ -42,7 +35,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
 		}
 
 		// constructor including all properties
-		public ABPMeasurement(System.DateTime measdatetime, RenbeTor.CardioControl.CcBase.BPClass bp, int map, int hr, int pp,
+		public ABPMeasurement(System.DateTime measdatetime, BPClass bp, int map, int hr, int pp,
 			long rpp, string comment, bool awake, bool manual)
 		{
 			m_MeasDateTime = measdatetime;
@@ -68,7 +61,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
 		/// <summary>
 		/// Systolic / Diastolic
 		/// </summary>
-		public RenbeTor.CardioControl.CcBase.BPClass BP
+		public BPClass BP
 		{
 			get {return m_BP;}
 			set {m_BP = value;}
@@ -139,7 +132,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
 	{
 		private long m_TotalTime;
 		private int m_NumMeas = 0;
-		private RenbeTor.CardioControl.CcBase.BPClass m_BP = new RenbeTor.CardioControl.CcBase.BPClass(0,0);
+		private BPClass m_BP = new BPClass(0,0);
 		private int m_MAP = 0;
 		private int m_HR = 0;
 
@@ -148,7 +141,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
 		}
 
 		// constructor including all properties
-		public ABPAverage(int nummeas, System.DateTime totaltime, RenbeTor.CardioControl.CcBase.BPClass bp, 
+		public ABPAverage(int nummeas, System.DateTime totaltime, BPClass bp, 
 			int map, int hr)
 		{
 			System.DateTime defaultDate = new System.DateTime(1899,12,30);
@@ -175,7 +168,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
 			get {return m_TotalTime;}
 			set {m_TotalTime = value;}
 		}
-		public RenbeTor.CardioControl.CcBase.BPClass BP
+		public BPClass BP
 		{
 			get {return m_BP;}
 			set {m_BP = value;}
@@ -199,8 +192,8 @@ namespace RenbeTor.IWS.CPWS.Serialization
 	public class ABPEvent
 	{
 		private System.DateTime m_EventDateTime;
-		private RenbeTor.CardioControl.CcAbp.AbpMeasurementCode m_MeasurementCode;
-		private RenbeTor.CardioControl.CcAbp.AbpEventType m_EventType;
+		private CcAbp.AbpMeasurementCode m_MeasurementCode;
+		private CcAbp.AbpEventType m_EventType;
 		private string m_Comment = "";
 
 		#region Constructors
@@ -209,7 +202,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
 		{
 		}
 		// constructor including all properties
-		public ABPEvent(System.DateTime eventdatetime, RenbeTor.CardioControl.CcAbp.AbpMeasurementCode measurementcode, RenbeTor.CardioControl.CcAbp.AbpEventType eventtype, string comment)
+		public ABPEvent(System.DateTime eventdatetime, CcAbp.AbpMeasurementCode measurementcode, CcAbp.AbpEventType eventtype, string comment)
 		{
 			m_EventDateTime = eventdatetime;
 
@@ -232,12 +225,12 @@ namespace RenbeTor.IWS.CPWS.Serialization
 			get {return m_EventDateTime;}
 			set {m_EventDateTime = value;}
 		}
-		public RenbeTor.CardioControl.CcAbp.AbpMeasurementCode MeasurementCode
+		public CcAbp.AbpMeasurementCode MeasurementCode
 		{
 			get {return m_MeasurementCode;}
 			set {m_MeasurementCode = value;}
 		}
-		public RenbeTor.CardioControl.CcAbp.AbpEventType EventType
+		public CcAbp.AbpEventType EventType
 		{
 			get {return m_EventType;}
 			set {m_EventType = value;}

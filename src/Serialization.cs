@@ -1252,16 +1252,12 @@ namespace RenbeTor.IWS.CPWS.Serialization
                 return (STPoint)Enum.Parse(typeof(STPoint), obj.ToString(), true);
             }
         }
-        /// <summary>
-        /// The resource default here has four leading characters removed before hex parsing, not
-        /// two like the other settings.
-        /// </summary>
         public TestClass.eAmplitudeUnit AmplitudeUnit
         {
             get
             {
                 string valname = "AmplitudeUnit";
-                object defval = Int32.Parse(Serialization.Properties.Resources.AmplitudeUnit.Substring(2).Substring(2), System.Globalization.NumberStyles.HexNumber);
+                object defval = Int32.Parse(Serialization.Properties.Resources.AmplitudeUnit.Substring(2), System.Globalization.NumberStyles.HexNumber);
                 object obj = GetRegVal(defval, @"Software\CalreVan\MDW\Modules\Cardio Perfect", valname);
                 return (TestClass.eAmplitudeUnit)Enum.Parse(typeof(TestClass.eAmplitudeUnit), obj.ToString(), true);
             }
