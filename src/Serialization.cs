@@ -548,7 +548,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
 
                 // Averages are rounded to whole numbers with Math.Round's default banker's
                 // rounding. For example, 120.5 becomes 120 and 121.5 becomes 122.
-                m_OverallAverages = new ABPAverage(m_T.NrMeasurements(CcAbp.AbpFilter.afInterval), m_T.TotalTime(CcAbp.AbpFilter.afInterval), new BPClass((int)Math.Round(avgSBP), (int)Math.Round(avgDBP)), (int)Math.Round(avgHR), (int)Math.Round(avgMean));
+                m_OverallAverages = new ABPAverage(m_T.NrMeasurements(CcAbp.AbpFilter.afInterval), m_T.TotalTime(CcAbp.AbpFilter.afInterval), new BPClass((int)Math.Round(avgSBP), (int)Math.Round(avgDBP)), (int)Math.Round(avgMean), (int)Math.Round(avgHR));
 
                 avgMean = 0;
                 avgSBP = 0;
@@ -557,7 +557,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
 
                 m_T.Average(out avgSBP, out avgDBP, out avgMean, out avgHR, new DateTime(0), new DateTime(0), CcAbp.AbpFilter.afAwake);
 
-                m_AwakeAverages = new ABPAverage(m_T.NrMeasurements(CcAbp.AbpFilter.afAwake), m_T.TotalTime(CcAbp.AbpFilter.afAwake), new BPClass((int)Math.Round(avgSBP), (int)Math.Round(avgDBP)), (int)Math.Round(avgHR), (int)Math.Round(avgMean));
+                m_AwakeAverages = new ABPAverage(m_T.NrMeasurements(CcAbp.AbpFilter.afAwake), m_T.TotalTime(CcAbp.AbpFilter.afAwake), new BPClass((int)Math.Round(avgSBP), (int)Math.Round(avgDBP)), (int)Math.Round(avgMean), (int)Math.Round(avgHR));
 
                 avgMean = 0;
                 avgSBP = 0;
@@ -566,7 +566,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
 
                 m_T.Average(out avgSBP, out avgDBP, out avgMean, out avgHR, new DateTime(0), new DateTime(0), CcAbp.AbpFilter.afAsleep);
 
-                m_AsleepAverages = new ABPAverage(m_T.NrMeasurements(CcAbp.AbpFilter.afAsleep), m_T.TotalTime(CcAbp.AbpFilter.afAsleep), new BPClass((int)Math.Round(avgSBP), (int)Math.Round(avgDBP)), (int)Math.Round(avgHR), (int)Math.Round(avgMean));
+                m_AsleepAverages = new ABPAverage(m_T.NrMeasurements(CcAbp.AbpFilter.afAsleep), m_T.TotalTime(CcAbp.AbpFilter.afAsleep), new BPClass((int)Math.Round(avgSBP), (int)Math.Round(avgDBP)), (int)Math.Round(avgMean), (int)Math.Round(avgHR));
 
 
 
