@@ -273,7 +273,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
                     else
                     {
                         mWorkLoadUnit = eWorkLoadUnit.kph;
-                        mLoadFactor = mLoadFactor * 0.001;
+                        mLoadFactor = 0.001;
                     }
                     maxWL_METS = maxWL.Mets();
                 }

@@ -286,7 +286,8 @@ namespace CcXEcg
     /// An exercise ECG as the caller sets it. RelativeTime and PhaseAndStageAt answer from the
     /// table of stages (AddStage, in order of start time): the stage that holds the time, its
     /// phase, its number within the phase from 0, and the time from the phase's start. HighestST
-    /// is the ST event with the highest level at the point in the lead (any lead for undefined).
+    /// is the ST event with the largest deviation (level above or below 0) at the point in the lead
+    /// (any lead for undefined).
     /// </summary>
     public class XECGStandIn : TestStandIn, IXEcg
     {
@@ -347,7 +348,7 @@ namespace CcXEcg
         public STEvent HighestST(LeadID lead, STPoint point)
         {
             STStandIn highest = null;
-            int level = int.MinValue;
+            int level = -1;
             foreach (XEventStandIn e in Events.Items)
             {
                 STStandIn st = e as STStandIn;
@@ -355,10 +356,10 @@ namespace CcXEcg
                     continue;
                 foreach (STMeasurementStandIn m in st.Measurements.Items)
                 {
-                    if ((lead == LeadID.undefined || m.Lead == lead) && m.get_Level(point) > level)
+                    if ((lead == LeadID.undefined || m.Lead == lead) && Math.Abs(m.get_Level(point)) > level)
                     {
                         highest = st;
-                        level = m.get_Level(point);
+                        level = Math.Abs(m.get_Level(point));
                     }
                 }
             }
