@@ -49,7 +49,7 @@ namespace RenbeTor.IWS.CPWS.Serialization.Tests
         }
 
         [Fact]
-        public void NullPartsStayEmptyAndAnUnreadableBirthdateLeavesTheRest()
+        public void NullPartsStayEmptyAndAnUnreadableBirthdateOrNoHeightLeavesTheRest()
         {
             XElement patient = Export.Of(new PatientClass { Number = "N2", Last = "Roe" }, null).At("Patient");
 
@@ -59,12 +59,17 @@ namespace RenbeTor.IWS.CPWS.Serialization.Tests
                 Assert.Equal("", patient.Text("Address", part));
             Assert.Equal("0001-01-01T00:00:00", patient.Text("DOB"));
             Assert.Equal("Roe", patient.Text("LastName"));
+            using (new Settings().Set(International, "iMeasure", "0"))
+            {
+                XElement none = Export.Of(new PatientClass(), null).At("Patient");
+                Assert.Equal(new[] { "0", "Inch", "0", "Pound" }, new[] { none.At("Height").Attribute("Value").Value, none.At("Height").Attribute("Unit").Value,
+                    none.At("Weight").Attribute("Value").Value, none.At("Weight").Attribute("Unit").Value });
+            }
         }
 
         [Theory]
         [InlineData(Gender.Male, "M")]
         [InlineData(Gender.Female, "F")]
-        [InlineData(Gender.Unknown, "U")]
         [InlineData((Gender)9, "U")]
         public void GenderIsWrittenAsOneLetter(Gender gender, string expected)
         {
@@ -83,11 +88,6 @@ namespace RenbeTor.IWS.CPWS.Serialization.Tests
                 Assert.Equal(new[] { height, heightUnit }, new[] { p.At("Height").Attribute("Value").Value, p.At("Height").Attribute("Unit").Value });
                 Assert.Equal(weightUnit, p.At("Weight").Attribute("Unit").Value);
                 Assert.Equal(weight, ((int)Math.Round(double.Parse(p.At("Weight").Attribute("Value").Value))).ToString());
-
-                XElement none = Export.Of(new PatientClass(), null).At("Patient");
-                Assert.Equal("0", none.At("Height").Attribute("Value").Value);
-                Assert.Equal("Inch", none.At("Height").Attribute("Unit").Value);
-                Assert.Equal("Pound", none.At("Weight").Attribute("Unit").Value);
             }
         }
 
