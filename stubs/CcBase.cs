@@ -3,6 +3,7 @@
 // had here, so this file holds the types and members that the library uses, and plain objects that
 // hold what the caller sets. See README.md.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
@@ -194,6 +195,24 @@ namespace CcBase
         public WeightUnit Unit { get; private set; }
         public double Pounds { get { return Unit == WeightUnit.Pound ? Value : Value / 0.45359237; } }
         public double Kilogram { get { return Unit == WeightUnit.Kilogram ? Value : Value * 0.45359237; } }
+    }
+
+    /// <summary>
+    /// Holds stand-in items in order and yields each as the COM object it was handed as, since the
+    /// library unwraps what these collections yield.
+    /// </summary>
+    public abstract class ComItems<T> : IEnumerable
+    {
+        public List<T> Items = new List<T>();
+        private readonly Dictionary<T, object> m_Com = new Dictionary<T, object>();
+
+        protected void Add(T item, Type itf, Type comClass)
+        {
+            Items.Add(item);
+            m_Com[item] = Workstation.ToCom(item, itf, comClass);
+        }
+
+        public IEnumerator GetEnumerator() { return Items.ConvertAll(i => m_Com[i]).GetEnumerator(); }
     }
 
     /// <summary>Hands stand-in objects to the library as COM objects, as the workstation does.</summary>

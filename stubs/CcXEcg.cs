@@ -238,48 +238,24 @@ namespace CcXEcg
     }
 
     /// <summary>One lead's ST measurement: its level (µV) at each point, and its slope.</summary>
-    public class STMeasurementStandIn : STMeasurement
+    public class STMeasurementStandIn : STLevels, STMeasurement
     {
         public STMeasurementStandIn(LeadID lead) { Lead = lead; }
         public LeadID Lead { get; private set; }
-        public Dictionary<STPoint, int> Levels = new Dictionary<STPoint, int>();
         public double SlopeValue;
-        public int get_Level(STPoint point)
-        {
-            int level;
-            return Levels.TryGetValue(point, out level) ? level : 0;
-        }
         public double Slope() { return SlopeValue; }
     }
 
     /// <summary>Holds the ST measurements; it yields them as COM objects.</summary>
-    public class STMeasurementList : ISTMeasurements
+    public class STMeasurementList : ComItems<STMeasurementStandIn>, ISTMeasurements
     {
-        public List<STMeasurementStandIn> Items = new List<STMeasurementStandIn>();
-        List<object> m_Com = new List<object>();
-
-        public void Add(STMeasurementStandIn m)
-        {
-            Items.Add(m);
-            m_Com.Add(Workstation.ToCom(m, typeof(STMeasurement), typeof(STMeasurementClass)));
-        }
-
-        public IEnumerator GetEnumerator() { return m_Com.GetEnumerator(); }
+        public void Add(STMeasurementStandIn m) { Add(m, typeof(STMeasurement), typeof(STMeasurementClass)); }
     }
 
     /// <summary>Holds the events in order; it yields them as COM objects.</summary>
-    public class XEventList : IXEcgEvents
+    public class XEventList : ComItems<XEventStandIn>, IXEcgEvents
     {
-        public List<XEventStandIn> Items = new List<XEventStandIn>();
-        List<object> m_Com = new List<object>();
-
-        public void Add(XEventStandIn e)
-        {
-            Items.Add(e);
-            m_Com.Add(Workstation.ToCom(e, typeof(IXEcgEvent), e.ComClass));
-        }
-
-        public IEnumerator GetEnumerator() { return m_Com.GetEnumerator(); }
+        public void Add(XEventStandIn e) { Add(e, typeof(IXEcgEvent), e.ComClass); }
     }
 
     /// <summary>

@@ -102,18 +102,9 @@ namespace SpiroRevisited
     /// highest value when composite, else the value of the best effort, the one with the largest
     /// FVC + FEV1 (the first of equals).
     /// </summary>
-    public class EffortList : IEfforts
+    public class EffortList : ComItems<EffortStandIn>, IEfforts
     {
-        public List<EffortStandIn> Items = new List<EffortStandIn>();
-        Dictionary<EffortStandIn, object> m_Com = new Dictionary<EffortStandIn, object>();
-
-        public void Add(EffortStandIn e)
-        {
-            Items.Add(e);
-            m_Com[e] = Workstation.ToCom(e, typeof(Effort), typeof(EffortClass));
-        }
-
-        public IEnumerator GetEnumerator() { return Items.ConvertAll(e => m_Com[e]).GetEnumerator(); }
+        public void Add(EffortStandIn e) { Add(e, typeof(Effort), typeof(EffortClass)); }
 
         public void ReversSort()
         {
