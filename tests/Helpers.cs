@@ -76,14 +76,13 @@ namespace RenbeTor.IWS.CPWS.Serialization.Tests
         private Settings Set(RegistryKey hive, string path, string name, object value)
         {
             string created = null;
-            for (int i = path.IndexOf('\\'); created == null; i = path.IndexOf('\\', i + 1))
+            string[] parts = path.Split('\\');
+            for (int n = 1; n <= parts.Length && created == null; n++)
             {
-                string part = i < 0 ? path : path.Substring(0, i);
+                string part = string.Join("\\", parts, 0, n);
                 using (RegistryKey found = hive.OpenSubKey(part))
                     if (found == null)
                         created = part;
-                if (i < 0)
-                    break;
             }
             using (RegistryKey key = hive.CreateSubKey(path))
             {
