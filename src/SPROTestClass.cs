@@ -60,8 +60,8 @@ namespace RenbeTor.IWS.CPWS.Serialization
         [ComVisible(false)]
         public enum eVCParameter
         {
-            FVC = ParameterType.FVC,
-            FIVC = ParameterType.FIVC,
+            FVC = (int)ParameterType.FVC,
+            FIVC = (int)ParameterType.FIVC,
             Max = 100,
         }
 
