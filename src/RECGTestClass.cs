@@ -15,7 +15,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
     {
         #region Private Constants
         /// <summary>
-        /// Sentinel for an unavailable measurement. Varse passes it through unscaled, so it appears
+        /// Sentinel for an unavailable measurement. Scale passes it through unscaled, so it appears
         /// as -999 in the output.
         /// </summary>
         private const int NULLVAL = -999;
@@ -186,18 +186,18 @@ namespace RenbeTor.IWS.CPWS.Serialization
                 // The durations are divided by 1000, while the axes below use factor 1 and are
                 // kept as is. An unavailable value equal to NULLVAL is written as -999 and is
                 // never scaled.
-                m_P = Varse(m_T.PDuration(), 1000, NULLVAL);
-                m_PQ = Varse(m_T.PQDuration(), 1000, NULLVAL);
-                m_QRS = Varse(m_T.QRSDuration(), 1000, NULLVAL);
-                m_QT = Varse(m_T.QTDuration(), 1000, NULLVAL);
+                m_P = Scale(m_T.PDuration(), 1000, NULLVAL);
+                m_PQ = Scale(m_T.PQDuration(), 1000, NULLVAL);
+                m_QRS = Scale(m_T.QRSDuration(), 1000, NULLVAL);
+                m_QT = Scale(m_T.QTDuration(), 1000, NULLVAL);
                 // QTc depends on the QTc method, and QTd depends on the lead count and reference
                 // point. Settings must therefore be loaded before these two calls. Moving the
                 // settings block lower would compute them with default values.
-                m_QTc = Varse(m_T.QTcDuration(m_QTcMethod), 1000, NULLVAL);
-                m_QTd = Varse(m_T.QTdDuration(m_QTdLeads, m_QTdReferencePoint), 1000, NULLVAL);
-                m_PAxis = Varse(m_T.P.Axis, 1, NULLVAL);
-                m_QRSAxis = Varse(m_T.QRS.Axis, 1, NULLVAL);
-                m_TAxis = Varse(m_T.T.Axis, 1, NULLVAL);
+                m_QTc = Scale(m_T.QTcDuration(m_QTcMethod), 1000, NULLVAL);
+                m_QTd = Scale(m_T.QTdDuration(m_QTdLeads, m_QTdReferencePoint), 1000, NULLVAL);
+                m_PAxis = Scale(m_T.P.Axis, 1, NULLVAL);
+                m_QRSAxis = Scale(m_T.QRS.Axis, 1, NULLVAL);
+                m_TAxis = Scale(m_T.T.Axis, 1, NULLVAL);
                 m_Measurements = new List<Measurement>();
                 // Any lead order other than Standard falls into the alternate sequence aVL, I,
                 // -aVR, II, aVF, III. Leads that are missing are skipped, so the list may hold
@@ -289,7 +289,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
         /// and -1999 gives -1. A reading equal to nullval passes through unchanged so the sentinel
         /// survives. With factor 1 the value is returned as is.
         /// </summary>
-        private int Varse(int val, int factor, int nullval)
+        private int Scale(int val, int factor, int nullval)
         {
             int retval = nullval;
             if (val != (int)nullval)

@@ -71,7 +71,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
         #region VARIABLE
 
         /// <summary>
-        /// Sentinel for a parameter with no value. Varse passes it through unscaled, so readers of
+        /// Sentinel for a parameter with no value. Scale passes it through unscaled, so readers of
         /// the XML must treat -999999 as missing, not as a measurement.
         /// </summary>
         const double NULLVAL = -999999.0;
@@ -190,20 +190,20 @@ namespace RenbeTor.IWS.CPWS.Serialization
 
 
                 m_Prediction = new PredictionClass(m_T.PredictedValues.PredictionName,
-                                                     Varse(m_T.PredictedValues.GetParameter(ParameterType.FVC), 1.0, NULLVAL),
-                                                     Varse(m_T.PredictedValues.GetParameter(ParameterType.FEV1), 1.0, NULLVAL),
-                                                     Varse(m_T.PredictedValues.GetParameter(ParameterType.FEV1p), 1.0, 1.0),
-                                                     Varse(m_T.PredictedValues.GetParameter(ParameterType.FEV0_5), 1.0, NULLVAL),
-                                                     Varse(m_T.PredictedValues.GetParameter(ParameterType.FEV0_5p), 1.0, NULLVAL),
-                                                     Varse(m_T.PredictedValues.GetParameter(ParameterType.PEF), m_FlowFactor, NULLVAL),
-                                                     Varse(m_T.PredictedValues.GetParameter(ParameterType.FEF25), m_FlowFactor, NULLVAL),
-                                                     Varse(m_T.PredictedValues.GetParameter(ParameterType.FEF50), m_FlowFactor, NULLVAL),
-                                                     Varse(m_T.PredictedValues.GetParameter(ParameterType.FEF75), m_FlowFactor, NULLVAL),
-                                                     Varse(m_T.PredictedValues.GetParameter(ParameterType.FEF25_75), m_FlowFactor, NULLVAL),
-                                                     Varse(m_T.PredictedValues.GetParameter(ParameterType.FIVC), 1.0, NULLVAL),
-                                                     Varse(m_T.PredictedValues.GetParameter(ParameterType.FIV1), 1.0, NULLVAL),
-                                                     Varse(m_T.PredictedValues.GetParameter(ParameterType.FIV0_5), 1.0, NULLVAL),
-                                                     Varse(m_T.PredictedValues.GetParameter(ParameterType.PIF), m_FlowFactor, NULLVAL));
+                                                     Scale(m_T.PredictedValues.GetParameter(ParameterType.FVC), 1.0, NULLVAL),
+                                                     Scale(m_T.PredictedValues.GetParameter(ParameterType.FEV1), 1.0, NULLVAL),
+                                                     Scale(m_T.PredictedValues.GetParameter(ParameterType.FEV1p), 1.0, 1.0),
+                                                     Scale(m_T.PredictedValues.GetParameter(ParameterType.FEV0_5), 1.0, NULLVAL),
+                                                     Scale(m_T.PredictedValues.GetParameter(ParameterType.FEV0_5p), 1.0, NULLVAL),
+                                                     Scale(m_T.PredictedValues.GetParameter(ParameterType.PEF), m_FlowFactor, NULLVAL),
+                                                     Scale(m_T.PredictedValues.GetParameter(ParameterType.FEF25), m_FlowFactor, NULLVAL),
+                                                     Scale(m_T.PredictedValues.GetParameter(ParameterType.FEF50), m_FlowFactor, NULLVAL),
+                                                     Scale(m_T.PredictedValues.GetParameter(ParameterType.FEF75), m_FlowFactor, NULLVAL),
+                                                     Scale(m_T.PredictedValues.GetParameter(ParameterType.FEF25_75), m_FlowFactor, NULLVAL),
+                                                     Scale(m_T.PredictedValues.GetParameter(ParameterType.FIVC), 1.0, NULLVAL),
+                                                     Scale(m_T.PredictedValues.GetParameter(ParameterType.FIV1), 1.0, NULLVAL),
+                                                     Scale(m_T.PredictedValues.GetParameter(ParameterType.FIV0_5), 1.0, NULLVAL),
+                                                     Scale(m_T.PredictedValues.GetParameter(ParameterType.PIF), m_FlowFactor, NULLVAL));
 
 
 
@@ -232,61 +232,61 @@ namespace RenbeTor.IWS.CPWS.Serialization
                                 System.Diagnostics.Debug.WriteLine(e.GetParameter(ParameterType.ePR).ToString("#0.0"));
                                 System.Diagnostics.Debug.WriteLine(e.HasParameter(ParameterType.ePR).ToString());
                                 se.FVC = new FVCClass(
-                                    Varse(e.GetParameter(ParameterType.FVC), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FEV1), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FEV1p), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FEV0_5), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FEV0_75), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FEV2), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FEV3), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FEV6), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FEV0_5p), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FEV0_75p), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FEV2p), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FEV3_FVC), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FEV6_FVC), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.PEF), m_FlowFactor, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FEF25), m_FlowFactor, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FEF50), m_FlowFactor, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FEF75), m_FlowFactor, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FEF0_2_1_2), m_FlowFactor, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FEF75_85), m_FlowFactor, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FIF50), m_FlowFactor, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FEF25_75), m_FlowFactor, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FIF25), m_FlowFactor, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FIF75), m_FlowFactor, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.eDuration), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FIVC), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FIV1), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FIV1p), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.FIV0_5), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.PIF), m_FlowFactor, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.eCT), m_FlowFactor, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.ePR), m_FlowFactor, NULLVAL));
+                                    Scale(e.GetParameter(ParameterType.FVC), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FEV1), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FEV1p), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FEV0_5), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FEV0_75), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FEV2), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FEV3), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FEV6), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FEV0_5p), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FEV0_75p), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FEV2p), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FEV3_FVC), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FEV6_FVC), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.PEF), m_FlowFactor, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FEF25), m_FlowFactor, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FEF50), m_FlowFactor, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FEF75), m_FlowFactor, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FEF0_2_1_2), m_FlowFactor, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FEF75_85), m_FlowFactor, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FIF50), m_FlowFactor, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FEF25_75), m_FlowFactor, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FIF25), m_FlowFactor, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FIF75), m_FlowFactor, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.eDuration), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FIVC), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FIV1), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FIV1p), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.FIV0_5), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.PIF), m_FlowFactor, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.eCT), m_FlowFactor, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.ePR), m_FlowFactor, NULLVAL));
                                 break;
                             case EffortType.EOT_SVC:
                                 se.Type = "SVC";
                                 se.SVC = new SVCClass(
-                                    Varse(e.GetParameter(ParameterType.SVC_ERV), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.TV), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.IRV), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.IC), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.VC), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.SVC_Max), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.TV_OBS), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.IRV_Obs), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.IC_Obs), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.VC_Obs), 1.0, NULLVAL));
+                                    Scale(e.GetParameter(ParameterType.SVC_ERV), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.TV), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.IRV), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.IC), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.VC), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.SVC_Max), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.TV_OBS), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.IRV_Obs), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.IC_Obs), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.VC_Obs), 1.0, NULLVAL));
                                 break;
                             case EffortType.EOT_MVV:
                                 se.Type = "MVV";
                                 se.MVV = new MVVClass(
-                                    Varse(e.GetParameter(ParameterType.MVV), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.MVVvt), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.MVVrr), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.MVVTV), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.MVV_TVpctVC), 1.0, NULLVAL),
-                                    Varse(e.GetParameter(ParameterType.MVV_TVpctPred), 1.0, NULLVAL));
+                                    Scale(e.GetParameter(ParameterType.MVV), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.MVVvt), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.MVVrr), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.MVVTV), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.MVV_TVpctVC), 1.0, NULLVAL),
+                                    Scale(e.GetParameter(ParameterType.MVV_TVpctPred), 1.0, NULLVAL));
                                 break;
                         }
 
@@ -297,55 +297,55 @@ namespace RenbeTor.IWS.CPWS.Serialization
                 // Each parameter passes true only when the BestComposite setting is chosen and
                 // false for BestEffort. Flow parameters get the same unit scaling as the efforts
                 // and predictions.
-                m_FinalResults = new FinalResultsClass(Varse(m_T.Efforts.GetFinalResult(ParameterType.FVC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FEV1, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FEV1p, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FEV0_5, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FEV0_75, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FEV2, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FEV3, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FEV6, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FEV0_5p, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FEV0_75p, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FEV2p, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FEV3_FVC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FEV6_FVC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.PEF, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FEF25, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FEF50, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FEF75, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FEF0_2_1_2, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FEF75_85, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FIF50, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FEF25_75, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FIF25, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FIF75, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.eDuration, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FIVC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FIV1, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FIV1p, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.FIV0_5, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.PIF, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.eCT, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.ePR, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
+                m_FinalResults = new FinalResultsClass(Scale(m_T.Efforts.GetFinalResult(ParameterType.FVC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV1, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV1p, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV0_5, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV0_75, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV2, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV3, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV6, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV0_5p, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV0_75p, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV2p, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV3_FVC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV6_FVC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.PEF, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEF25, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEF50, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEF75, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEF0_2_1_2, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEF75_85, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIF50, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEF25_75, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIF25, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIF75, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.eDuration, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIVC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIV1, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIV1p, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIV0_5, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.PIF, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.eCT, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.ePR, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
 
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.SVC_ERV, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.TV, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.IRV, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.IC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.VC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.SVC_Max, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.TV_OBS, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.IRV_Obs, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.IC_Obs, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.VC_Obs, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.SVC_ERV, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.TV, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.IRV, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.IC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.VC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.SVC_Max, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.TV_OBS, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.IRV_Obs, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.IC_Obs, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.VC_Obs, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
 
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.MVV, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.MVVvt, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.MVVrr, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.MVVTV, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.MVV_TVpctVC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Varse(m_T.Efforts.GetFinalResult(ParameterType.MVV_TVpctPred, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL));
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.MVV, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.MVVvt, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.MVVrr, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.MVVTV, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.MVV_TVpctVC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.MVV_TVpctPred, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL));
             }
         }
         /// <summary>
@@ -354,7 +354,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
         /// multiplied, so a missing flow stays -999999 instead of becoming -59999940 at factor 60.
         /// The comparison is exact, so only the exact sentinel is treated as missing.
         /// </summary>
-        private double Varse(double val, double factor, double nullval)
+        private double Scale(double val, double factor, double nullval)
         {
             double dRet = nullval;
 
