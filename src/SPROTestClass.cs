@@ -216,8 +216,6 @@ namespace RenbeTor.IWS.CPWS.Serialization
                     // list, not null.
                     if (e.Selected)  //only the ones we want
                     {
-                        EffortClass ef = (EffortClass)System.Runtime.InteropServices.Marshal.CreateWrapperOfType(e, typeof(EffortClass));
-
                         Effort se = new Effort();
 
                         se.Index = e.EffIndex;
@@ -297,55 +295,55 @@ namespace RenbeTor.IWS.CPWS.Serialization
                 // Each parameter passes true only when the BestComposite setting is chosen and
                 // false for BestEffort. Flow parameters get the same unit scaling as the efforts
                 // and predictions.
-                m_FinalResults = new FinalResultsClass(Scale(m_T.Efforts.GetFinalResult(ParameterType.FVC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV1, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV1p, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV0_5, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV0_75, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV2, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV3, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV6, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV0_5p, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV0_75p, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV2p, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV3_FVC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV6_FVC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.PEF, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEF25, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEF50, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEF75, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEF0_2_1_2, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEF75_85, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIF50, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEF25_75, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIF25, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIF75, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.eDuration, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIVC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIV1, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIV1p, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIV0_5, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.PIF, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.eCT, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.ePR, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), m_FlowFactor, NULLVAL),
+                m_FinalResults = new FinalResultsClass(Scale(m_T.Efforts.GetFinalResult(ParameterType.FVC, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV1, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV1p, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV0_5, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV0_75, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV2, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV3, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV6, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV0_5p, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV0_75p, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV2p, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV3_FVC, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEV6_FVC, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.PEF, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEF25, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEF50, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEF75, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEF0_2_1_2, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEF75_85, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIF50, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FEF25_75, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIF25, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIF75, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.eDuration, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIVC, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIV1, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIV1p, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.FIV0_5, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.PIF, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.eCT, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), m_FlowFactor, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.ePR, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), m_FlowFactor, NULLVAL),
 
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.SVC_ERV, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.TV, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.IRV, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.IC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.VC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.SVC_Max, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.TV_OBS, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.IRV_Obs, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.IC_Obs, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.VC_Obs, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.SVC_ERV, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.TV, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.IRV, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.IC, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.VC, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.SVC_Max, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.TV_OBS, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.IRV_Obs, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.IC_Obs, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.VC_Obs, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
 
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.MVV, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.MVVvt, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.MVVrr, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.MVVTV, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.MVV_TVpctVC, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL),
-                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.MVV_TVpctPred, (m_FinalResultsCalc == eFinalResultsCalc.BestComposite) ? true : false), 1.0, NULLVAL));
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.MVV, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.MVVvt, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.MVVrr, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.MVVTV, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.MVV_TVpctVC, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL),
+                                             Scale(m_T.Efforts.GetFinalResult(ParameterType.MVV_TVpctPred, m_FinalResultsCalc == eFinalResultsCalc.BestComposite), 1.0, NULLVAL));
             }
         }
         /// <summary>
@@ -364,7 +362,6 @@ namespace RenbeTor.IWS.CPWS.Serialization
             // culture, so the decimal separator matches on the way out and back in.
             if (val != nullval)
             {
-                //for Llm 120.6396 returns 7238.377, but defaultses back to 120.6396 when dumped back into Llm,  so maybe do a ToString().
                 dRet = double.Parse((val * factor).ToString("#0.00000"));
             }
 
