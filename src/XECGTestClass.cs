@@ -219,13 +219,11 @@ namespace RenbeTor.IWS.CPWS.Serialization
             mMaxHR.Phase = maxHR_Phase;
             mMaxHR.Rate = maxHR_Heartrate;
             // The percentage of the target rate is rounded to one decimal: 171 of 180 gives 95.0.
-            mMaxHR.TargetPercent = double.Parse(((double)maxHR_Heartrate / (double)mTargetHR * 100.0).ToString("#0.0"));
+            mMaxHR.TargetPercent = double.Parse(((double)maxHR_Heartrate / mTargetHR * 100.0).ToString("#0.0"));
 
             // MaxBP returns null when no blood pressure was recorded. In that case MaxBP keeps its
             // zero defaults and phaseNone.
             CcXEcg.BPEvent maxBP = mT.MaxBP();
-            int maxBP_Systolic = 0;
-            int maxBP_Diastolic = 0;
             int maxBP_Time = 0;
             int maxBP_RelTime = 0;
             CcProtocol.PhaseType maxBP_Phase = CcProtocol.PhaseType.phaseNone;
@@ -233,10 +231,8 @@ namespace RenbeTor.IWS.CPWS.Serialization
             {
                 maxBP_Time = maxBP.Time;
                 mT.RelativeTime(maxBP_Time, out maxBP_RelTime, out maxBP_Phase);
-                maxBP_Systolic = maxBP.Systolic;
-                maxBP_Diastolic = maxBP.Diastolic;
-                mMaxBP.BP.Systolic = maxBP_Systolic;
-                mMaxBP.BP.Diastolic = maxBP_Diastolic;
+                mMaxBP.BP.Systolic = maxBP.Systolic;
+                mMaxBP.BP.Diastolic = maxBP.Diastolic;
                 mMaxBP.Time = maxBP_Time;
                 mMaxBP.RelTime = maxBP_RelTime;
                 mMaxBP.Phase = maxBP_Phase;
@@ -285,12 +281,10 @@ namespace RenbeTor.IWS.CPWS.Serialization
                     maxWL_METS = mT.CalcMetsFromWatts((int)maxWL_Load);
                 }
 
-                // The assignment inside the expression also overwrites the local maxWL_Load with
-                // the scaled value. The string round trip through "#0.0" rounds to one decimal, so
-                // the XML holds the figure as displayed: 12.345 becomes "12.3" and then 12.3.
-                // ToString and Parse both use the current culture, so the decimal separator
-                // matches in both steps.
-                mMaxWL.WL.Load = double.Parse(((double)(maxWL_Load = maxWL_Load * mLoadFactor)).ToString("#0.0")); //displayed float is different than actual float
+                // The string round trip through "#0.0" rounds to one decimal, so the XML holds the
+                // figure as displayed: 12.345 becomes "12.3" and then 12.3. ToString and Parse both
+                // use the current culture, so the decimal separator matches in both steps.
+                mMaxWL.WL.Load = double.Parse((maxWL_Load * mLoadFactor).ToString("#0.0")); //displayed float is different than actual float
                 mMaxWL.WL.Level = double.Parse(maxWL_Level.ToString("#0.0"));
                 mMaxWL.WL.METS = double.Parse(maxWL_METS.ToString("#0.0"));
                 mMaxWL.Time = maxWL_Time;
@@ -362,7 +356,6 @@ namespace RenbeTor.IWS.CPWS.Serialization
             mHighestST.Phase = highestST_Phase;
 
             //now process all data events
-            CcXEcg.IXEcgEvents xECGData = mT.XEvents;
             int reltime;
             int exercisePhaseStages = 0;
             int PQ = 0;
@@ -416,7 +409,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
                             // while handling the maximum workload. If the test has no maximum
                             // workload event, the field keeps its initial value. Non-treadmill
                             // loads pass through unscaled.
-                            load = double.Parse((load = load * mLoadFactor).ToString("#0.0"));
+                            load = double.Parse((load * mLoadFactor).ToString("#0.0"));
                             mets = double.Parse(lc.Mets().ToString("#0.0"));
                         }
                         else
@@ -483,9 +476,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
                         stE.BP.Diastolic = DIA;
 
 
-                        // The heart rate is read from a fresh class wrapper of the same event,
-                        // which gives the same value as st.Heartrate.
-                        stE.HR = ((CcXEcg.STEventClass)Marshal.CreateWrapperOfType(xEvent, typeof(CcXEcg.STEventClass))).Heartrate;
+                        stE.HR = st.Heartrate;
                         
                         stE.PQ = PQ;
                         stE.QRS = QRS;
@@ -549,7 +540,6 @@ namespace RenbeTor.IWS.CPWS.Serialization
                             }
                         }
                         mSTEvents.Add(stE);
-                        stE = null;
                         // Blood pressure is cleared after each ST event, so a reading is attached
                         // to the next ST event only. Load and averages are not cleared.
                         SYS = 0;
