@@ -165,7 +165,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
         }
         #endregion
  
-        #region privatv methods
+        #region private methods
         private void LoadValues()
         {
             // A null test leaves every field at its default: counters at zero, a null measurement
@@ -292,7 +292,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
         private int Scale(int val, int factor, int nullval)
         {
             int retval = nullval;
-            if (val != (int)nullval)
+            if (val != nullval)
                 retval = val / factor;
             return retval;
         }
@@ -390,11 +390,11 @@ namespace RenbeTor.IWS.CPWS.Serialization
             m_S2Acc = new WavePartClass(lm.S2Acc, amplitudeunit);
             // ST levels are sampled at J and at J+20, J+40, J+60 and J+80, and stored as ST0 to
             // ST80 in the same unit rule as the amplitudes.
-            m_ST0 = amplitudeunit == TestClass.eAmplitudeUnit.mm ? (double)lm.ST.get_Level(STPoint.J) / (double)100: (double)lm.ST.get_Level(STPoint.J);
-            m_ST20 = amplitudeunit == TestClass.eAmplitudeUnit.mm ? (double)lm.ST.get_Level(STPoint.J20) / (double)100: (double)lm.ST.get_Level(STPoint.J20);
-            m_ST40 = amplitudeunit == TestClass.eAmplitudeUnit.mm ? (double)lm.ST.get_Level(STPoint.J40)/ (double)100: (double)lm.ST.get_Level(STPoint.J40);
-            m_ST60 = amplitudeunit == TestClass.eAmplitudeUnit.mm ? (double)lm.ST.get_Level(STPoint.J60) / (double)100: (double)lm.ST.get_Level(STPoint.J60);
-            m_ST80 = amplitudeunit == TestClass.eAmplitudeUnit.mm ? (double)lm.ST.get_Level(STPoint.J80) / (double)100: (double)lm.ST.get_Level(STPoint.J80);
+            m_ST0 = amplitudeunit == TestClass.eAmplitudeUnit.mm ? (double)lm.ST.get_Level(STPoint.J) / 100.0 : (double)lm.ST.get_Level(STPoint.J);
+            m_ST20 = amplitudeunit == TestClass.eAmplitudeUnit.mm ? (double)lm.ST.get_Level(STPoint.J20) / 100.0 : (double)lm.ST.get_Level(STPoint.J20);
+            m_ST40 = amplitudeunit == TestClass.eAmplitudeUnit.mm ? (double)lm.ST.get_Level(STPoint.J40) / 100.0 : (double)lm.ST.get_Level(STPoint.J40);
+            m_ST60 = amplitudeunit == TestClass.eAmplitudeUnit.mm ? (double)lm.ST.get_Level(STPoint.J60) / 100.0 : (double)lm.ST.get_Level(STPoint.J60);
+            m_ST80 = amplitudeunit == TestClass.eAmplitudeUnit.mm ? (double)lm.ST.get_Level(STPoint.J80) / 100.0 : (double)lm.ST.get_Level(STPoint.J80);
             m_TPos = amplitudeunit == TestClass.eAmplitudeUnit.mm ? (double)lm.TPos / 100.0 : (double)lm.TPos;
             m_TNeg = amplitudeunit == TestClass.eAmplitudeUnit.mm ? (double)lm.TNeg / 100.0 : (double)lm.TNeg;
             m_I = new WavePartClass(lm.I, amplitudeunit);
@@ -546,7 +546,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
         public WavePartClass(IWavePart wavepart, TestClass.eAmplitudeUnit amplitudeunit)
         {
             m_Amplitude = amplitudeunit == TestClass.eAmplitudeUnit.mm? (double)wavepart.Amplitude / 100.0 : (double)wavepart.Amplitude;
-            m_Duration = (double)wavepart.Duration / (double)1000;
+            m_Duration = (double)wavepart.Duration / 1000.0;
         }
         #endregion
 
