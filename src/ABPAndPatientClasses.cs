@@ -144,12 +144,12 @@ namespace RenbeTor.IWS.CPWS.Serialization
 		public ABPAverage(int nummeas, System.DateTime totaltime, BPClass bp, 
 			int map, int hr)
 		{
-			System.DateTime defaultDate = new System.DateTime(1899,12,30);
+			System.DateTime baseDate = new System.DateTime(1899,12,30);
 			m_NumMeas = nummeas;
 			// The total time arrives as a DateTime counted from 30 Dec 1899 and is stored as whole
 			// elapsed seconds. For example, 1899-12-30 02:30:15 gives 9015. Math.Round rounds
 			// halves to even, and a date before the base date gives a negative count.
-			m_TotalTime = (long)System.Math.Round(System.TimeSpan.FromTicks(totaltime.Subtract(defaultDate).Ticks).TotalSeconds,0);
+			m_TotalTime = (long)System.Math.Round(totaltime.Subtract(baseDate).TotalSeconds,0);
 			m_BP = bp;
 			m_MAP = map;
 			m_HR = hr;

@@ -542,29 +542,19 @@ namespace RenbeTor.IWS.CPWS.Serialization
                 double avgDBP = 0;
                 double avgHR = 0;
 
-                // The same two DateTime(0) values are passed for all three filters. Only the
+                // The same two DateTime.MinValue bounds are passed for all three filters. Only the
                 // AbpFilter argument changes between the overall, awake and asleep calls.
-                m_T.Average(out avgSBP, out avgDBP, out avgMean, out avgHR, new DateTime(0), new DateTime(0), CcAbp.AbpFilter.afInterval);
+                m_T.Average(out avgSBP, out avgDBP, out avgMean, out avgHR, DateTime.MinValue, DateTime.MinValue, CcAbp.AbpFilter.afInterval);
 
                 // Averages are rounded to whole numbers with Math.Round's default banker's
                 // rounding. For example, 120.5 becomes 120 and 121.5 becomes 122.
                 m_OverallAverages = new ABPAverage(m_T.NrMeasurements(CcAbp.AbpFilter.afInterval), m_T.TotalTime(CcAbp.AbpFilter.afInterval), new BPClass((int)Math.Round(avgSBP), (int)Math.Round(avgDBP)), (int)Math.Round(avgMean), (int)Math.Round(avgHR));
 
-                avgMean = 0;
-                avgSBP = 0;
-                avgDBP = 0;
-                avgHR = 0;
-
-                m_T.Average(out avgSBP, out avgDBP, out avgMean, out avgHR, new DateTime(0), new DateTime(0), CcAbp.AbpFilter.afAwake);
+                m_T.Average(out avgSBP, out avgDBP, out avgMean, out avgHR, DateTime.MinValue, DateTime.MinValue, CcAbp.AbpFilter.afAwake);
 
                 m_AwakeAverages = new ABPAverage(m_T.NrMeasurements(CcAbp.AbpFilter.afAwake), m_T.TotalTime(CcAbp.AbpFilter.afAwake), new BPClass((int)Math.Round(avgSBP), (int)Math.Round(avgDBP)), (int)Math.Round(avgMean), (int)Math.Round(avgHR));
 
-                avgMean = 0;
-                avgSBP = 0;
-                avgDBP = 0;
-                avgHR = 0;
-
-                m_T.Average(out avgSBP, out avgDBP, out avgMean, out avgHR, new DateTime(0), new DateTime(0), CcAbp.AbpFilter.afAsleep);
+                m_T.Average(out avgSBP, out avgDBP, out avgMean, out avgHR, DateTime.MinValue, DateTime.MinValue, CcAbp.AbpFilter.afAsleep);
 
                 m_AsleepAverages = new ABPAverage(m_T.NrMeasurements(CcAbp.AbpFilter.afAsleep), m_T.TotalTime(CcAbp.AbpFilter.afAsleep), new BPClass((int)Math.Round(avgSBP), (int)Math.Round(avgDBP)), (int)Math.Round(avgMean), (int)Math.Round(avgHR));
 
@@ -580,8 +570,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
                     // test, so the measurement count here can differ from the one in the averages.
                     if (!mes.Excluded)
                     {
-                        ABPMeasurement newmes = new ABPMeasurement(mes.DateTime, new BPClass(mes.Systolic, mes.Diastolic), mes.MAP, mes.HeartRate, mes.PulsePressure, (long)mes.RPP, mes.Comment, mes.Awake, mes.IsManual);
-                        m_Measurements.Add(newmes);
+                        m_Measurements.Add(new ABPMeasurement(mes.DateTime, new BPClass(mes.Systolic, mes.Diastolic), mes.MAP, mes.HeartRate, mes.PulsePressure, (long)mes.RPP, mes.Comment, mes.Awake, mes.IsManual));
                     }
                 }
 
@@ -589,8 +578,7 @@ namespace RenbeTor.IWS.CPWS.Serialization
                 foreach (CcAbp.ABPEvent cabpEvent in m_T.Events)
                 {
                     // Events are copied unfiltered and in the order the test enumerates them.
-                    ABPEvent newevent = new ABPEvent(cabpEvent.DateTime, cabpEvent.Code, cabpEvent.EventType, cabpEvent.Comment);
-                    m_Events.Add(newevent);
+                    m_Events.Add(new ABPEvent(cabpEvent.DateTime, cabpEvent.Code, cabpEvent.EventType, cabpEvent.Comment));
                 }
             }
         }
