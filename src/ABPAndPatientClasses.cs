@@ -435,23 +435,20 @@ namespace RenbeTor.IWS.CPWS.Serialization
 				{
 				}
 
-				string gender = "";
-
 				// Any value other than Male or Female, including an unknown one, maps to "U".
 				switch(m_P.Gender)
 				{
 					case CcBase.Gender.Male:
-						gender = "M";
+						m_Gender = "M";
 						break;
 					case CcBase.Gender.Female:
-						gender = "F";
+						m_Gender = "F";
 						break;
 					default:
-						gender = "U";
+						m_Gender = "U";
 						break;
 				}
 
-				m_Gender = gender;
 				m_Race = m_P.Race.ToString();
 				// Only "1" selects inches and pounds. Any other value, including null, gives
 				// centimetres and kilograms.

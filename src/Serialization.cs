@@ -300,10 +300,9 @@ namespace RenbeTor.IWS.CPWS.Serialization
             {
                 RegSettingsClass regs = new RegSettingsClass();
                 // TestID
-                IPersistent2 test = (IPersistent2)m_T;
                 // The test must also implement IPersistent2. If it does not, this cast throws
                 // InvalidCastException before any field is filled.
-                m_TestID = test.GetIdAsString();
+                m_TestID = ((IPersistent2)m_T).GetIdAsString();
                 // DateTime
                 m_Recorded = m_T.DateTime;
                 // RecordedBy
